@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps the Water2D component, its renderer and the line renderer switched off while no camera
+/// sees this object.
+/// </summary>
+public class IsSeenByCamLakes : MonoBehaviour {
+	
+	bool IsSeenByCam;
+	
+	Water2D water2DComponent;
+	LineRenderer lineRenderer;
+
+	// Use this for initialization
+	void Start () 
+	{
+		IsSeenByCam = false;
+	
+		water2DComponent = GetComponent<Water2D>();
+		lineRenderer = GetComponent<LineRenderer>();
+	}
+		void OnBecameVisible() 
+	{
+		water2DComponent.enabled = true;
+		water2DComponent.GetComponent<Renderer>().enabled = true;
+		lineRenderer.enabled = true;
+		
+	}
+	
+	// OnBecameInvisible is called when the renderer is no longer visible by any camera.
+	void OnBecameInvisible() 
+	{
+		water2DComponent.enabled = false;
+		water2DComponent.GetComponent<Renderer>().enabled = false;
+		lineRenderer.enabled = false;
+	}
+
+
+	
+}
