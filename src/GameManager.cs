@@ -69,6 +69,7 @@ public class GameManager : MonoBehaviour
 		
 		// Subscribe for actions
 		SA.Common.Pattern.Singleton<AndroidAdMobController>.Instance.OnInterstitialLoaded += OnInterstisialsLoaded;
+		SA.Common.Pattern.Singleton<AndroidAdMobController>.Instance.OnInterstitialOpened += OnInterstisialsOpen;
 		SA.Common.Pattern.Singleton<AndroidAdMobController>.Instance.OnInterstitialClosed += OnInterstitialClosed;
 		SA.Common.Pattern.Singleton<AndroidAdMobController>.Instance.OnInterstitialFailedLoading += OnInterstitialFailedLoading;
 		
@@ -77,6 +78,7 @@ public class GameManager : MonoBehaviour
 		LoadInterstitialAd();
 		
 		CreateBannerBottomCenter();
+		banner.OnFailedLoadingAction += OnFailedLoading;
 		StartCoroutine(refreshBanner());
 		
 		

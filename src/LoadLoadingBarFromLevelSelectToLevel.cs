@@ -31,6 +31,12 @@ public class LoadLoadingBarFromLevelSelectToLevel : MonoBehaviour {
 		}
 	}
 	
+	// A level's button records the picked level for LoadingBarToLevel and the level music.
+	public void SelectLevel(int level) {
+		PlayerPrefs.SetString("LevelSelected", "Level " + level);
+		GameManager.currentLevel = level;
+	}
+	
 	public void StartButtonPressed() {
 		isLoadingNextScene = true;
 		

@@ -38,6 +38,8 @@ public class NGUIExample : MonoBehaviour
 		muted = false;
 		Time.timeScale = 1;
 		GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
+		GooglePlayConnection.ActionPlayerConnected += OnPlayerConnected;
+		GooglePlayConnection.ActionPlayerDisconnected += OnPlayerDisconnected;
 		if (GooglePlayConnection.State != GPConnectionState.STATE_CONNECTED)
 		{
 			Singleton<GooglePlayConnection>.Instance.Connect();
