@@ -34,7 +34,7 @@ public class CharacterControllerEvsanor : MonoBehaviour {
 		State.IsGrounded = false;
 	}
 	
-	void LateUpdate () {
+	void Update () {
 		_velocity.y += Gravity * Time.deltaTime;
 		Vector3 move = new Vector3(_velocity.x, _velocity.y, 0) * Time.deltaTime;
 		

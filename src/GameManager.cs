@@ -364,9 +364,11 @@ public class GameManager : MonoBehaviour
 		
 		cam.SetTarget (currentPlayer.transform);
 		
-		// Looked up again because the previous Player object is gone.
+		// Looked up again because the previous Player object is gone; flying levels have none, and
+		// their PlayerFly turns its own movement back on.
 		playerScript = FindObjectOfType(typeof(Player)) as Player;
-		playerScript.ControlMovement(true);
+		if (playerScript)
+			playerScript.ControlMovement(true);
 		
 
 		StartCoroutine(ZoomInCam());

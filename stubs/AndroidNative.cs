@@ -47,13 +47,12 @@ public enum GADBannerSize { BANNER }
 public class GoogleMobileAdBanner
 {
 	internal AndroidAdMobController controller;
-	public int refreshes;
 	public event Action OnFailedLoadingAction = delegate { };
 
 	/// <summary>Loads a new ad into the banner; a failed load raises OnFailedLoadingAction.</summary>
 	public void Refresh()
 	{
-		refreshes++;
+		Engine.Report("banner refreshed");
 		if (controller.Fails()) OnFailedLoadingAction();
 	}
 }

@@ -60,7 +60,7 @@ public static class Program
 			case "press": button.Press(); break;
 			case "unpress": button.Release(); break;
 			case "wait": Engine.Run(Number(rest)); return Output();
-			case "load": Application.LoadLevel(rest); break;
+			case "load": Engine.Load(rest); break;
 			case "goto": PlayerObject().transform.position = GameObject.Find(rest).transform.position; break;
 			case "signin": GooglePlayConnection.SignIn(w[1], w[2]); break;
 			case "signout": GooglePlayConnection.Instance.Disconnect(); break;

@@ -61,7 +61,7 @@ public static class Scenes
 	static void Splash()
 	{
 		Add<SplashToMenu>("Splash").background = new Texture2D(1, 1);
-		Add<GUITexture>("Logo").texture = new Texture2D(1024, 512);
+		Add<GUITexture>("Logo").texture = new Texture2D(1536, 1024);
 		GameObject.Find("Logo").AddComponent<ScaleGUITexture>();
 	}
 
@@ -190,9 +190,10 @@ public static class Scenes
 		lake.AddComponent<LineRenderer>();
 		lake.AddComponent<IsSeenByCamLakes>();
 		Trigger("ApproachingLevelEnd", "ApproachingLevelEnd", 80);
-		GameObject finish = Trigger("Finish", "Finish", 90);
-		finish.AddComponent<AudioSource>();
-		LoadersAndMusicController music = finish.AddComponent<LoadersAndMusicController>();
+		Trigger("Finish", "Finish", 90);
+		GameObject musicArea = Trigger("Music", "Untagged", 90);
+		musicArea.AddComponent<AudioSource>();
+		LoadersAndMusicController music = musicArea.AddComponent<LoadersAndMusicController>();
 		music.levelMusic1 = Clip("levelMusic1", 60); music.levelMusic2 = Clip("levelMusic2", 60); music.levelMusic3 = Clip("levelMusic3", 60);
 		music.levelMusic4 = Clip("levelMusic4", 60); music.levelMusic5 = Clip("levelMusic5", 60); music.levelMusic6 = Clip("levelMusic6", 60);
 		music.levelMusic7 = Clip("levelMusic7", 60); music.levelMusic8 = Clip("levelMusic8", 60); music.levelMusic9 = Clip("levelMusic9", 60);

@@ -65,8 +65,8 @@ namespace UnityEngine
 		[NonSerialized] float startedAt;
 
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-		/// <summary>From Play (or the call of PlayDelayed) until the clip ends, or for ever when it loops.</summary>
-		public bool isPlaying { get { return playing && clip != null && (loop || Time.time < startedAt + clip.length); } }
+		/// <summary>From Play, or the end of PlayDelayed's delay, until the clip ends, or for ever when it loops.</summary>
+		public bool isPlaying { get { return playing && clip != null && Time.time >= startedAt && (loop || Time.time < startedAt + clip.length); } }
 
 		public void Play() { PlayDelayed(0f); }
 
