@@ -147,7 +147,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void SawAndSmokeCostLivesOnFlyingLevels()
+	public void SmokeFollowsTheFlyerAndCostsALifeEachSecondInside()
 	{
 		Do("load Level 5", "wait 2.4");
 		Transform smoke = Find("SmokeMonster").transform;
