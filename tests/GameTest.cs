@@ -26,5 +26,7 @@ public abstract class GameTest
 	protected static T Get<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
 	protected static string Label(string name) { return Find(name).GetComponent<UILabel>().text; }
 	protected static GameObject Player() { return GameObject.FindGameObjectWithTag("Player") ?? GameObject.FindGameObjectWithTag("PlayerFly"); }
+	protected static GameManager Manager() { return Camera.main.GetComponent<GameManager>(); }
+	protected static Score Score() { return Camera.main.GetComponent<Score>(); }
 	protected static int Lives() { return Get<EnergyBar>().valueCurrent; }
 }

@@ -4,9 +4,6 @@ using Xunit;
 
 public class LevelTests : GameTest
 {
-	static GameManager Manager() { return Camera.main.GetComponent<GameManager>(); }
-	static Score Score() { return Camera.main.GetComponent<Score>(); }
-
 	[Fact]
 	public void LevelStartsWithAdsMusicAndPlayerAtTheSpawn()
 	{

@@ -28,7 +28,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void MenuShowsSavedTotalsOrAskesToBeatTheGame()
+	public void MenuShowsSavedTotalsOrAsksToBeatTheGame()
 	{
 		Do("load MainMenu");
 		Assert.Equal("Beat the game first :)", Label("TotalTime"));

@@ -4,9 +4,6 @@ using Xunit;
 
 public class RuleTests : GameTest
 {
-	static Score Score() { return Camera.main.GetComponent<Score>(); }
-	static GameManager Manager() { return Camera.main.GetComponent<GameManager>(); }
-
 	static void SaveLevels(int count, int score, int deaths, float time)
 	{
 		for (int i = 1; i <= count; i++) {
