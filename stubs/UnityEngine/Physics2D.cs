@@ -67,13 +67,14 @@ namespace UnityEngine
 		/// <summary>Moves the bodies, then sends OnTriggerEnter2D once and OnTriggerStay2D while a body's box overlaps a trigger.</summary>
 		internal static void Step()
 		{
-			foreach (GameObject go in Engine.Objects())
-				if (go.GetComponent<Rigidbody2D>()) go.GetComponent<Rigidbody2D>().Apply();
+			foreach (Rigidbody2D body in Object.FindObjectsOfType(typeof(Rigidbody2D)))
+				body.Apply();
 			HashSet<Tuple<Collider2D, Collider2D>> now = new HashSet<Tuple<Collider2D, Collider2D>>();
 			List<Collider2D> all = Colliders();
-			foreach (Collider2D a in all)
+			foreach (Collider2D a in all) {
+				if (!a.GetComponent<Rigidbody2D>()) continue;
 				foreach (Collider2D b in all) {
-					if (!b.isTrigger || a.gameObject == b.gameObject || !a.GetComponent<Rigidbody2D>() || !a.Overlaps(b)) continue;
+					if (!b.isTrigger || a.gameObject == b.gameObject || !a.Overlaps(b)) continue;
 					if (now.Contains(Tuple.Create(b, a)) || !a.enabled || !b.enabled || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) continue;
 					Tuple<Collider2D, Collider2D> pair = Tuple.Create(a, b);
 					now.Add(pair);
@@ -81,6 +82,7 @@ namespace UnityEngine
 					a.gameObject.SendMessage(message, b);
 					b.gameObject.SendMessage(message, a);
 				}
+			}
 			touching = now;
 		}
 
