@@ -16,9 +16,10 @@ public class LevelTests : GameTest
 		Assert.Equal("levelMusic4", music.clip.name);
 		Assert.True(music.loop);
 		Assert.False(music.isPlaying);
+		Assert.InRange(music.volume, 0f, 0.01f);
 		Do("wait 0.5");
 		Assert.True(music.isPlaying);
-		Assert.True(Find("SoundObject").GetComponent<AudioSource>().volume > 0.15f);
+		Assert.True(music.volume > 0.15f);
 		Do("wait 1.9");
 		Assert.False(global::Player.enableMovement);
 		Assert.True(Find("WaterPlane").GetComponent<AudioSource>().mute);

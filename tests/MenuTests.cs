@@ -138,6 +138,7 @@ public class MenuTests : GameTest
 		AudioSource music = Find("Music").GetComponent<AudioSource>();
 		Assert.InRange(music.volume, 0f, 0.01f);
 		Do("wait 1");
+		Assert.True(music.isPlaying);
 		float volume = music.volume;
 		Assert.True(volume > 0.15f);
 		Do("tap Start", "wait 0.5");

@@ -34,6 +34,13 @@ public static class Scenes
 
 	static AudioClip Clip(string name, float length = 1f) { return new AudioClip(name, length); }
 
+	static void Music(GameObject go, string clip)
+	{
+		AudioSource source = go.AddComponent<AudioSource>();
+		source.clip = Clip(clip, 60);
+		source.loop = true;
+	}
+
 	static UIButton Button(string name, Action tap, GameObject parent = null)
 	{
 		UIButton button = Add<UIButton>(name, parent);
@@ -68,7 +75,7 @@ public static class Scenes
 	static void MainMenu()
 	{
 		LoadLoadingBarFromMainToLevelSelect loader = Obj("Music").AddComponent<LoadLoadingBarFromMainToLevelSelect>();
-		loader.gameObject.AddComponent<AudioSource>();
+		Music(loader.gameObject, "MenuMusic");
 		GameObject menu = Obj("Menu");
 		NGUIExample m = menu.AddComponent<NGUIExample>();
 		m.popSound = Clip("Pop", 0.2f);
@@ -108,7 +115,7 @@ public static class Scenes
 	static void LevelSelect()
 	{
 		LoadLoadingBarFromLevelSelectToLevel loader = Obj("Music").AddComponent<LoadLoadingBarFromLevelSelectToLevel>();
-		loader.gameObject.AddComponent<AudioSource>();
+		Music(loader.gameObject, "LevelSelectMusic");
 		for (int i = 1; i <= 9; i++) {
 			int level = i;
 			Button("Level " + level, () => loader.SelectLevel(level));
@@ -168,14 +175,13 @@ public static class Scenes
 			Button("Exit", gm.Exit, gm.GameCompletePanel.gameObject);
 		}
 		GameObject ngui = Obj("NGUICam", "NGUICam");
-		ngui.AddComponent<AudioSource>();
+		Music(ngui, "BackgroundMusic");
 		ngui.AddComponent<FadeInOutAudio>();
 		Obj("Joystick", "EASYJOYSTICK").AddComponent<EasyJoystick>();
 		Obj("Button", "EASYBUTTON").AddComponent<EasyButton>();
 		Obj("Spawn", "Spawn", 0, flying ? 5 : 1);
 		Obj("CoinEffect", "CoinEffect").AddComponent<ParticleSystem>();
-		Obj("SoundObject", "SoundObject").AddComponent<AudioSource>();
-		Obj("WaterPlane", "WATERPLANE").AddComponent<AudioSource>();
+		Music(Obj("WaterPlane", "WATERPLANE"), "Water");
 
 		Trigger("Checkpoint", "Checkpoint", 10);
 		Trigger("Coin", "Coin", 14);
@@ -191,8 +197,9 @@ public static class Scenes
 		lake.AddComponent<IsSeenByCamLakes>();
 		Trigger("ApproachingLevelEnd", "ApproachingLevelEnd", 80);
 		Trigger("Finish", "Finish", 90);
-		GameObject musicArea = Trigger("Music", "Untagged", 90);
-		musicArea.AddComponent<AudioSource>();
+		// The level music plays on the source tagged "SoundObject" that its controller fades in from 0.
+		GameObject musicArea = Trigger("Music", "SoundObject", 90);
+		musicArea.AddComponent<AudioSource>().volume = 0;
 		LoadersAndMusicController music = musicArea.AddComponent<LoadersAndMusicController>();
 		music.levelMusic1 = Clip("levelMusic1", 60); music.levelMusic2 = Clip("levelMusic2", 60); music.levelMusic3 = Clip("levelMusic3", 60);
 		music.levelMusic4 = Clip("levelMusic4", 60); music.levelMusic5 = Clip("levelMusic5", 60); music.levelMusic6 = Clip("levelMusic6", 60);
