@@ -84,6 +84,15 @@ public class GameManager : MonoBehaviour
 		
 	}
 	
+	// The ad controller outlives the level, so its handlers go with this manager.
+	void OnDestroy()
+	{
+		SA.Common.Pattern.Singleton<AndroidAdMobController>.Instance.OnInterstitialLoaded -= OnInterstisialsLoaded;
+		SA.Common.Pattern.Singleton<AndroidAdMobController>.Instance.OnInterstitialOpened -= OnInterstisialsOpen;
+		SA.Common.Pattern.Singleton<AndroidAdMobController>.Instance.OnInterstitialClosed -= OnInterstitialClosed;
+		SA.Common.Pattern.Singleton<AndroidAdMobController>.Instance.OnInterstitialFailedLoading -= OnInterstitialFailedLoading;
+	}
+	
 	/// <summary>
 	/// Refreshes the banner every 30 seconds by restarting itself, and stops only with the object
 	/// or StopAllCoroutines.
@@ -176,8 +185,8 @@ public class GameManager : MonoBehaviour
 		if(Input.GetKeyDown("escape")) {
 			
 			// With a ScoreMenu, escape toggles pause only while no score, game-over or completion
-			// panel is open. Without one, only game over blocks it, and the joystick and button
-			// stay enabled while paused.
+			// panel is open. Without one, game over and the completion panel block it, and the
+			// joystick and button stay enabled while paused.
 			if(ScoreMenu != null) {
 				if(!NGUITools.GetActive(ScoreMenu.gameObject) && !NGUITools.GetActive(GameOver.gameObject) && !NGUITools.GetActive(GameCompletePanel)) {
 					if(!NGUITools.GetActive(PauseMenu.gameObject)) {				
@@ -202,8 +211,8 @@ public class GameManager : MonoBehaviour
 						Resume();
 				}
 			} else {
-				if(!NGUITools.GetActive(GameOver.gameObject)) {
-					if(!NGUITools.GetActive(PauseMenu.gameObject) && !NGUITools.GetActive(GameCompletePanel)) {				
+				if(!NGUITools.GetActive(GameOver.gameObject) && !NGUITools.GetActive(GameCompletePanel)) {
+					if(!NGUITools.GetActive(PauseMenu.gameObject)) {				
 						ResetTweener(PauseMenu);					
 						EnableWidget(PauseMenu);
 						
@@ -261,7 +270,7 @@ public class GameManager : MonoBehaviour
 				
 	/// <summary>
 	/// Every 2 s, a missing player with health left is respawned at the last checkpoint, and zero
-	/// health opens game over.
+	/// health opens game over once and ends the checks.
 	/// </summary>
 	IEnumerator StartCheckingDie ()
 	{
@@ -283,6 +292,7 @@ public class GameManager : MonoBehaviour
 				currentPlayer.gameObject.SetActive(false);
 			
 			ShowInterstitialAd();
+			yield break;
 		}
 		
 		StartCoroutine(StartCheckingDie ());

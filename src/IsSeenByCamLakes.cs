@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the Water2D component, its renderer and the line renderer switched off while no camera
-/// sees this object.
+/// Keeps the Water2D component and the line renderer switched off while no camera sees this
+/// object. Its own renderer stays on, since it is what reports that a camera sees it again.
 /// </summary>
 public class IsSeenByCamLakes : MonoBehaviour {
 	
@@ -31,7 +31,6 @@ public class IsSeenByCamLakes : MonoBehaviour {
 	void OnBecameInvisible() 
 	{
 		water2DComponent.enabled = false;
-		water2DComponent.GetComponent<Renderer>().enabled = false;
 		lineRenderer.enabled = false;
 	}
 

@@ -46,6 +46,12 @@ public class NGUIExample : MonoBehaviour
 		}
 		loadLeaderBoards();
 	}
+	void OnDestroy()
+	{
+		GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
+		GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
+		GooglePlayConnection.ActionPlayerDisconnected -= OnPlayerDisconnected;
+	}
 	void Start ()
 	{
 		Singleton<ImmersiveMode>.Instance.EnableImmersiveMode();
@@ -73,7 +79,7 @@ public class NGUIExample : MonoBehaviour
 		if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED)
 		{
 			Singleton<GooglePlayManager>.Instance.ShowLeaderBoardById(leaderboardID);
-			StatusLabel.text = "Highest Scores Leaderboard";
+			StatusLabel.text = leaderboardID == LEADERBOARDShortestTime ? "Shortest Times Leaderboard" : "Highest Scores Leaderboard";
 		}
 		else
 		{

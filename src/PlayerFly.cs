@@ -242,10 +242,10 @@ public class PlayerFly : MonoBehaviour {
     float triggerEnterTime;
 
 	void OnTriggerStay2D(Collider2D c) {
-		// This counts up for every trigger the player stays in, not only the smoke.
-		triggerEnterTime += Time.deltaTime;
-
 		if(c.tag == "SmokeMonster") {
+			// Counts up only for the smoke, not for other triggers the player stays in.
+			triggerEnterTime += Time.deltaTime;
+
 			// At most one point of damage per second of contact.
 			if(triggerEnterTime > 1) {
 				Play2DClipAtPoint(CoughSound);

@@ -48,6 +48,10 @@ public class Score : MonoBehaviour {
         ScoreLabel.text = "0";
 	}
 	
+	void OnDestroy () {
+		GooglePlayManager.ActionAchievementsLoaded -= OnAchivmentsLoaded;
+	}
+	
 	void OnAchivmentsLoaded (GooglePlayResult result) {
 		
 	}

@@ -30,14 +30,17 @@ public class InstaKill : MonoBehaviour {
 		}
 	}
 	
+	static float lastHitTime;
+	
 	IEnumerator EnableShake() {
-		// The flag is static, so an earlier hit's coroutine can clear it before a later hit's 0.75
-		// s has passed.
+		// The flag is static and shared by every saw, so only the latest hit's coroutine clears it.
 		PlayerFly.buzzSawHit = true;
+		float hitTime = lastHitTime = Time.time;
 		
 		yield return new WaitForSeconds(0.75f);
 		
-		PlayerFly.buzzSawHit = false;
+		if(lastHitTime == hitTime)
+			PlayerFly.buzzSawHit = false;
 	}
 	
 	public void Play2DClipAtPoint(AudioClip clip) {

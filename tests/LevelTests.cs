@@ -137,7 +137,7 @@ public class LevelTests : GameTest
 		Assert.NotNull(Find("GameOver"));
 		Assert.False(Get<EasyJoystick>().enabled);
 		string time = Label("Time");
-		Do("wait 4");
+		Assert.DoesNotContain("ad shown", Do("wait 4"));
 		Assert.Null(Player());
 		Assert.Equal(time, Label("Time"));
 		Do("tap TryAgain", "wait 0.1");
@@ -241,7 +241,7 @@ public class LevelTests : GameTest
 		GameObject lake = Find("Lake");
 		Do("goto Checkpoint", "wait 0.1");
 		Assert.False(lake.GetComponent<Water2D>().enabled);
-		Assert.False(lake.GetComponent<Renderer>().enabled);
+		Assert.True(lake.GetComponent<Renderer>().enabled);
 		Assert.False(lake.GetComponent<LineRenderer>().enabled);
 		Do("goto Lake", "wait 0.1");
 		Assert.True(lake.GetComponent<Water2D>().enabled);

@@ -124,7 +124,7 @@ public class RuleTests : GameTest
 	[Fact]
 	public void InterstitialsShowOnPanelsAndLoadAgainAfterClosingOrFailing()
 	{
-		Do("load Level 3", "wait 3");
+		Do("load Level 4", "load Level 3", "wait 3");
 		AndroidAdMobController ads = AndroidAdMobController.Instance;
 		bool readyWhenOpened = true;
 		ads.OnInterstitialOpened += () => readyWhenOpened = Manager().IsInterstisialsAdReady;
@@ -133,7 +133,10 @@ public class RuleTests : GameTest
 		Assert.False(readyWhenOpened);
 		Assert.Equal(0, ads.FailingLoads);
 		Assert.True(Manager().IsInterstisialsAdReady);
+		int loads = 0;
+		ads.OnInterstitialLoaded += () => loads++;
 		Assert.Contains("ad shown", Do("tap Resume"));
+		Assert.Equal(1, loads);
 		ads.FailingLoads = 1;
 		string output = Do("wait 27.5");
 		Assert.Equal(2, output.Split("banner refreshed").Length - 1);

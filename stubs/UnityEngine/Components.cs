@@ -28,12 +28,13 @@ namespace UnityEngine
 			return new Vector3((p.x - c.x) / orthographicSize * halfHeight + Screen.width / 2f, (p.y - c.y) / orthographicSize * halfHeight + halfHeight, p.z - c.z);
 		}
 
-		/// <summary>Sends OnBecameVisible and OnBecameInvisible to objects with a Renderer that come into or leave the main camera's view.</summary>
+		/// <summary>Sends OnBecameVisible and OnBecameInvisible to objects with an enabled Renderer that come into or leave the main camera's view; a disabled one reports nothing.</summary>
 		internal static void CheckVisibility()
 		{
 			Camera cam = main;
 			foreach (GameObject go in Engine.Objects()) {
-				if (!go.GetComponent<Renderer>()) continue;
+				Renderer r = go.GetComponent<Renderer>();
+				if (!r || !r.enabled) continue;
 				Vector3 p = cam ? cam.WorldToScreenPoint(go.transform.position) : new Vector3(-1, -1, 0);
 				bool seen = p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
 				if (seen == Engine.visible.Contains(go)) continue;
