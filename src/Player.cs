@@ -584,7 +584,6 @@ public class Player : MonoBehaviour
         Camera.main.orthographicSize = 5.0f;
     }
 
-     static Dictionary<string, int> ob;
     private float RunTimer = 0;
 
     /// <summary>
