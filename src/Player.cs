@@ -608,7 +608,7 @@ public class Player : MonoBehaviour
     public void Play2DClipAtPoint(AudioClip clip)
     {
         GameObject tempAudio = new GameObject("TempAudio");
-        AudioSource aSource       = tempAudio.AddComponent<AudioSource>() as AudioSource;
+        AudioSource aSource       = tempAudio.AddComponent<AudioSource>();
         aSource.clip                = clip;
         aSource.volume              = 0.7f;
         aSource.spatialBlend        = 0.0f;

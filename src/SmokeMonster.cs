@@ -17,8 +17,8 @@ public class SmokeMonster : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// The cast guards against a player that has already been destroyed.
-		if(PlayerFly.enableMovement && (bool)Player) {
+		// A player that has already been destroyed counts as false.
+		if(PlayerFly.enableMovement && Player) {
 			position.x = Mathf.Lerp(position.x, Player.transform.position.x, Time.deltaTime*speed);
 			transform.position = position;
 			}
