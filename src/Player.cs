@@ -453,7 +453,7 @@ public class Player : MonoBehaviour
 
             // The keys are built as "Level " + number + suffix for levels 1 to 9. A level with no
             // saved key adds 0.
-            for (int i = 1; i <= 9; i++)
+            for (int i = 1; i <= GameManager.levelCount; i++)
             {
                 deaths += PlayerPrefs.GetInt("Level " + i + "DeathCount");
                 totalSCore += PlayerPrefs.GetInt("Level " + i + "Score");

@@ -359,7 +359,7 @@ public class PlayerFly : MonoBehaviour {
 			float time = 0;
 			
 			// Unplayed levels have no keys and add 0.
-			for (int i = 1; i <= 9; i++) {
+			for (int i = 1; i <= GameManager.levelCount; i++) {
 				deathCount += PlayerPrefs.GetInt("Level " + i + "DeathCount");
 				score += PlayerPrefs.GetInt("Level " + i + "Score");
 				time += PlayerPrefs.GetFloat("Level " + i + "Time");

@@ -94,7 +94,7 @@ public class Score : MonoBehaviour {
 		
 		// On Level 9 only time is summed, so score and deathCount stay 0 and the totals below keep
 		// their stored values.
-		for (int i = 1; i <= 9; i++) {
+		for (int i = 1; i <= GameManager.levelCount; i++) {
 			if (MadLevelManager.MadLevel.currentLevelName == "Level 9") 
 			{
 				time += PlayerPrefs.GetFloat("Level " + i + "Time");
