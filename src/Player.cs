@@ -46,8 +46,8 @@ public class Player : MonoBehaviour
     public AudioClip run;
     private AudioSource audioSRC;
 
-    private GameObject[] ZoomOutInObjs1;
-    private GameObject[] ZoomOutInObjs2;
+    private GameObject[] ZoomInObjs;
+    private GameObject[] ZoomOutObjs;
     private ParticleSystem CoinEffect;
 
     private bool scale;
@@ -67,8 +67,8 @@ public class Player : MonoBehaviour
     
     public void Start()
     {
-        ZoomOutInObjs1 = GameObject.FindGameObjectsWithTag("CamZoomIn");
-        ZoomOutInObjs2 = GameObject.FindGameObjectsWithTag("CamZoomOut");
+        ZoomInObjs = GameObject.FindGameObjectsWithTag("CamZoomIn");
+        ZoomOutObjs = GameObject.FindGameObjectsWithTag("CamZoomOut");
 
         audioSRC = GetComponent<AudioSource>();
 
@@ -336,11 +336,11 @@ public class Player : MonoBehaviour
             case "Destroyer":
                 // The zoom triggers turn off their colliders when entered. They are re-enabled
                 // before the player is removed so they fire again after respawn.
-                foreach (GameObject g in ZoomOutInObjs1)
+                foreach (GameObject g in ZoomInObjs)
                 {
                     g.GetComponent<Collider2D>().enabled = true;
                 }
-                foreach (GameObject g in ZoomOutInObjs2)
+                foreach (GameObject g in ZoomOutObjs)
                 {
                     g.GetComponent<Collider2D>().enabled = true;
                 }
